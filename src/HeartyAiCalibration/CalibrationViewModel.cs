@@ -273,7 +273,7 @@ namespace HeartyAiCalibration
                 n += 24;
             }
             //間の点の割当
-            if (CData.InnerPoint == E_InnerPoint.none)
+            if (CData.InnerPoint == E_InnerPoint.Point5)
             {
                 //キャリブレーションポイントを５点
                 CalibrationPoints[n] = new Point(0.50, 0.50);
@@ -846,9 +846,7 @@ namespace HeartyAiCalibration
         {
             if (errorCode != ErrorCode.Success)
             {
-                // ErrorMessage here is the Tobii.Gaze.Core type, not the string property, as the
-                // fully qualified calls below show.
-                HandleError(ErrorMessage.GetErrorMessage(errorCode));
+                HandleError(Tobii.Gaze.Core.ErrorMessage.GetErrorMessage(errorCode));
                 return;
             }
             _tracker.StartCalibrationAsync(OnStartCalibrationCompleted);

@@ -1,0 +1,4 @@
+namespace HeartyAiCalibration
+{
+    public delegate void TEventHandler(object sender, TEventArgs e);
+}
