@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Reflection;
 using System.Windows;
 using HeartyAiCalibration;
@@ -7,24 +5,12 @@ using Xunit;
 
 namespace HeartyAiCalibration.Tests
 {
-    public class LayoutTests : IDisposable
+    public class LayoutTests
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "HeartyAiLayout" + Guid.NewGuid().ToString("N"));
-
-        public LayoutTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         //設定を読んでキャリブレーションポイントを割り当て、ビューモデルが持つ配列を返す
         private Point[] Layout(string innerPoint, string edgePoint)
         {
-            SettingsTests.Load(_folder, "InnerPoint", innerPoint, "EdgePoint", edgePoint);
+            SettingsTests.Load("InnerPoint", innerPoint, "EdgePoint", edgePoint);
             CalibrationViewModel.SetCalibrationPoint();
             return (Point[])typeof(CalibrationViewModel)
                 .GetField("CalibrationPoints", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -10,37 +9,32 @@ using Xunit;
 
 namespace HeartyAiCalibration.Tests
 {
-    public class SettingsTests : IDisposable
+    public class SettingsTests
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "HeartyAiSettings" + Guid.NewGuid().ToString("N"));
-
-        public SettingsTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         //COptionFile.Save で書いた .calData を CData.LoadOptionData で読む
-        internal static void Load(string folder, params string[] keyValues)
+        internal static void Load(params string[] keyValues)
         {
             COptionFile of = new COptionFile();
             for (int i = 0; i < keyValues.Length; i += 2)
             {
                 of.SetValue(keyValues[i], keyValues[i + 1]);
             }
-            string fn = Path.Combine(folder, "test.calData");
-            of.Save(fn);
-            CData.LoadOptionData(fn);
+            string fn = Path.GetTempFileName();
+            try
+            {
+                of.Save(fn);
+                CData.LoadOptionData(fn);
+            }
+            finally
+            {
+                File.Delete(fn);
+            }
         }
 
         [Fact]
         public void EachKeyReachesItsField()
         {
-            Load(_folder, "UseGuideLine", "-1", "InnerPoint", "13", "EdgePoint", "coner", "StartTiming", "30s",
+            Load("UseGuideLine", "-1", "InnerPoint", "13", "EdgePoint", "coner", "StartTiming", "30s",
                 "ClickNinsikiInterval", "15", "PositioningEndClickCount", "2", "CalibrationCancelClickCount", "4",
                 "CalibrationPointSize", "80", "MoveInterval", "3", "RoutateCount", "2", "MoveKind", "2");
 
@@ -61,17 +55,17 @@ namespace HeartyAiCalibration.Tests
         [Fact]
         public void ClickCountsAreClampedAndTheIntervalIsRoundedToFive()
         {
-            Load(_folder, "ClickNinsikiInterval", "17", "PositioningEndClickCount", "0", "CalibrationCancelClickCount", "9");
+            Load("ClickNinsikiInterval", "17", "PositioningEndClickCount", "0", "CalibrationCancelClickCount", "9");
             Assert.Equal(15, CData.ClickNinsikiInterval);
             Assert.Equal(1, CData.PositioningEndClickCount);
             Assert.Equal(5, CData.CalibrationCancelClickCount);
 
-            Load(_folder, "ClickNinsikiInterval", "2", "PositioningEndClickCount", "8", "CalibrationCancelClickCount", "-1");
+            Load("ClickNinsikiInterval", "2", "PositioningEndClickCount", "8", "CalibrationCancelClickCount", "-1");
             Assert.Equal(5, CData.ClickNinsikiInterval);
             Assert.Equal(5, CData.PositioningEndClickCount);
             Assert.Equal(1, CData.CalibrationCancelClickCount);
 
-            Load(_folder, "ClickNinsikiInterval", "99");
+            Load("ClickNinsikiInterval", "99");
             Assert.Equal(20, CData.ClickNinsikiInterval);
         }
 
@@ -83,7 +77,7 @@ namespace HeartyAiCalibration.Tests
         [InlineData("now", E_StarTiming.not_wait, -1)]
         public void StartTimingSetsNextTick(string stored, E_StarTiming timing, int nextTick)
         {
-            Load(_folder, "StartTiming", stored);
+            Load("StartTiming", stored);
             Assert.Equal(timing, CData.StartTiming);
             Assert.Equal(nextTick, CData.NextTick);
         }
@@ -91,9 +85,9 @@ namespace HeartyAiCalibration.Tests
         [Fact]
         public void MoveKindOutsideTheListFallsBackToZoom()
         {
-            Load(_folder, "MoveKind", "1");
+            Load("MoveKind", "1");
             Assert.Equal(E_MoveKind.rotate, CData.MoveKind);
-            Load(_folder, "MoveKind", "7");
+            Load("MoveKind", "7");
             Assert.Equal(E_MoveKind.zoom, CData.MoveKind);
         }
 
@@ -107,7 +101,7 @@ namespace HeartyAiCalibration.Tests
             File.WriteAllBytes(dog, new byte[] { 1 });
             try
             {
-                Load(_folder, "UsedCalibrationImageFiles", "TestCat,TestMissing,TestDog");
+                Load("UsedCalibrationImageFiles", "TestCat,TestMissing,TestDog");
                 List<string> used = (List<string>)typeof(CData)
                     .GetField("UsedCaribrationImageFiles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
                 Assert.Equal(new[] { cat, dog }, used);
@@ -119,7 +113,7 @@ namespace HeartyAiCalibration.Tests
                 File.Delete(dog);
             }
 
-            Load(_folder, "UsedCalibrationImageFiles", "TestCat");
+            Load("UsedCalibrationImageFiles", "TestCat");
             Assert.EndsWith("\\DefaultCalibrationImage.png", CData.GetCalibrationImageFileName());
         }
     }

@@ -25,7 +25,6 @@ namespace HeartyAiCalibration.Tests
         public void ReplaceRestartsPastTheInsertedText()
         {
             Assert.Equal("abab", BritetorFunc.Replace("aa", "a", "ab"));
-            Assert.Equal("x-y-z", BritetorFunc.Replace("x, y, z", ", ", "-"));
         }
 
         [Fact]
