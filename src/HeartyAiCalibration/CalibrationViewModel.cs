@@ -951,6 +951,7 @@ namespace HeartyAiCalibration
             {
                 this.Stage = Stage.Error;
                 ErrorMessage = message;
+                OnPropertyChanged("ErrorMessage");
                 OnPropertyChanged("Stage");
             };
             // HandleError is called from both the UI thread and tracker threads. On the UI thread

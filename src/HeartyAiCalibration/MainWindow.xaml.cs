@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
@@ -78,11 +77,6 @@ namespace HeartyAiCalibration
             Stage stage = ViewModel.Stage;
             StagePanel.Visibility = stage == Stage.Calibration ? Visibility.Collapsed : Visibility.Visible;
             ErrorText.Visibility = stage == Stage.Error ? Visibility.Visible : Visibility.Collapsed;
-            //ErrorMessage は変更を知らせないので、エラーになったら読み直す
-            if (stage == Stage.Error)
-            {
-                ErrorText.GetBindingExpression(TextBlock.TextProperty).UpdateTarget();
-            }
             PositioningPanel.Visibility = stage == Stage.PositioningGuide ? Visibility.Visible : Visibility.Collapsed;
             CalibrationCanvas.Visibility = stage == Stage.Calibration ? Visibility.Visible : Visibility.Collapsed;
         }
