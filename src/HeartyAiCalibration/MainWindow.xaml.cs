@@ -15,7 +15,6 @@ namespace HeartyAiCalibration
 
         //位置合わせのカウントダウン
         private DispatcherTimer CountdownTimer = new DispatcherTimer();
-        private bool CountingDown;
         //段階ごとのクリック数
         private int ClickCount;
         //押されたボタンと押された時刻
@@ -84,25 +83,23 @@ namespace HeartyAiCalibration
         //待ち時間のある StartTiming では、位置合わせの残り秒数を数えて、0 になったらキャリブレーションへ進む
         private void StartCountdown()
         {
-            CountingDown = CData.NextTick > 0;
             ViewModel.NokoriJikan = 0;
-            if (CountingDown)
+            if (CData.NextTick > 0)
             {
-                CountdownTimer_Tick(null, null);
                 CountdownTimer.Start();
+                CountdownTimer_Tick(null, null);
             }
         }
 
         private void StopCountdown()
         {
-            CountingDown = false;
             CountdownTimer.Stop();
             ViewModel.NokoriJikan = 0;
         }
 
         private void CountdownTimer_Tick(object sender, EventArgs e)
         {
-            if (!CountingDown || ViewModel.Stage != Stage.PositioningGuide)
+            if (ViewModel.Stage != Stage.PositioningGuide)
             {
                 CountdownTimer.Stop();
                 return;
@@ -144,7 +141,7 @@ namespace HeartyAiCalibration
             {
                 case Stage.PositioningGuide:
                     //カウントダウン中のクリックは次に進むのを止める
-                    if (CountingDown)
+                    if (CountdownTimer.IsEnabled)
                     {
                         StopCountdown();
                     }
