@@ -41,7 +41,7 @@ namespace HeartyAiCalibration
 
         /// <summary>
         /// With no usable image files configured, this falls back to DefaultCalibrationImage.png
-        /// next to the executable. Otherwise it picks an image by TickCount modulo the list length.
+        /// next to the executable. Otherwise it picks an image by TickCount (sign bit cleared) modulo the list length.
         /// </summary>
         public static string GetCalibrationImageFileName()
         {
@@ -56,7 +56,7 @@ namespace HeartyAiCalibration
             {
                 //クリック権行ったときだけ、何か取ってそれを表示する
                 int n;
-                n = System.Environment.TickCount % UsedCaribrationImageFiles.Count;
+                n = (System.Environment.TickCount & int.MaxValue) % UsedCaribrationImageFiles.Count;
                 ret = UsedCaribrationImageFiles[n];
             }
 

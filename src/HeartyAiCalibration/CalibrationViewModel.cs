@@ -12,6 +12,7 @@ using System.Windows.Interop;
 using System.Drawing;
 using System.Text;
 using System.Threading;
+using System.Runtime.InteropServices;
 using Point = System.Windows.Point;
 
 namespace HeartyAiCalibration
@@ -21,6 +22,10 @@ namespace HeartyAiCalibration
         //--------------  キャリブレーションポイント  ------------
         private const double CalibrationNearLimit = 0.30;
         private const double CalibrationFarLimit = 0.70;
+
+        //GetHbitmapで作ったGDIビットマップの解放
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         /// <summary>
         /// Static and shared by every instance. SetCalibrationPoint has to have run before
         /// CalibrationDotPosition is read.
@@ -112,7 +117,7 @@ namespace HeartyAiCalibration
                 CalibrationPoints[n] = new Point(0.99, 0.01);
                 CalibrationPoints[n + 1] = new Point(0.01, 0.01);
                 CalibrationPoints[n + 2] = new Point(0.01, 0.99);
-                CalibrationPoints[n + 3] = new Point(0.99, 0.98);
+                CalibrationPoints[n + 3] = new Point(0.99, 0.99);
                 n += 4;
             }
             else if (CData.EdgePoint == E_EdgePoint.LR3)
@@ -1001,7 +1006,9 @@ namespace HeartyAiCalibration
                         bmp = Properties.Resources.Calib25p;
                         break;
                 }
-                ImageSource bms = Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                IntPtr hbmp = bmp.GetHbitmap();
+                ImageSource bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hbmp);
                 return bms;
             }
         }
@@ -1015,7 +1022,9 @@ namespace HeartyAiCalibration
                 if (File.Exists(fname) == true)
                 {
                     Bitmap bmp = new Bitmap(fname);
-                    bms = Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    IntPtr hbmp = bmp.GetHbitmap();
+                    bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    DeleteObject(hbmp);
                     // The Bitmap is released once the BitmapSource has been made from it.
                     bmp.Dispose();
                     return bms;
@@ -1106,7 +1115,9 @@ namespace HeartyAiCalibration
                 {
                     return null;
                 }
-                ImageSource bms = Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                IntPtr hbmp = bmp.GetHbitmap();
+                ImageSource bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hbmp);
 
                 return bms;
             }

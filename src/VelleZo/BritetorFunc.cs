@@ -58,7 +58,11 @@ namespace VelleZo
 				if (rkey != null)
 				{
 					strMailerKey = (string)rkey.GetValue(string.Empty);
+					rkey.Close();
 					if (strMailerKey == null) return strMailerExePath;
+
+					strMailerKey = strMailerKey.Trim();
+					if (strMailerKey.Length == 0) return strMailerExePath;
 
 					// A quoted command yields the text between the first pair of quotes. An
 					// unquoted command yields the text up to the first space, so an unquoted path
@@ -99,6 +103,7 @@ namespace VelleZo
 			if (rkey != null)
 			{
 				string strMailerKey = (string)rkey.GetValue(string.Empty);
+				rkey.Close();
 				if (strMailerKey == null) return strMailerExePath;
 
 				strMailerKey = strMailerKey.Trim();

@@ -21,7 +21,7 @@ namespace HeartyAiCalibration.Tests
         {
             Assert.Equal(new[]
             {
-                new Point(0.99, 0.01), new Point(0.01, 0.01), new Point(0.01, 0.99), new Point(0.99, 0.98),
+                new Point(0.99, 0.01), new Point(0.01, 0.01), new Point(0.01, 0.99), new Point(0.99, 0.99),
                 new Point(0.50, 0.50), new Point(0.90, 0.10), new Point(0.10, 0.10), new Point(0.10, 0.90), new Point(0.90, 0.90),
             }, Layout("5", "coner"));
         }
