@@ -624,11 +624,11 @@ namespace HeartyAiCalibration
             this.NowGuidePoint = new Point(x * CurrentPosition.X, y * CurrentPosition.Y);
             return;
         }
-        private int mNokoroJikan;
+        private int mNokoriJikan;
         public int NokoriJikan {
-            get { return this.mNokoroJikan; }
+            get { return this.mNokoriJikan; }
             set {
-                this.mNokoroJikan = value;
+                this.mNokoriJikan = value;
                 // Only SettingMessage is raised, because the text shown is derived from this
                 // value.
                 this.OnPropertyChanged("SettingMessage");
@@ -639,9 +639,9 @@ namespace HeartyAiCalibration
                 string str;
                 // While the countdown is above zero the text shows the seconds left. At zero or
                 // below it switches to the click-count prompt.
-                if (this.mNokoroJikan > 0)
+                if (this.mNokoriJikan > 0)
                 {
-                    str = this.mNokoroJikan.ToString() + "秒でキャリブレーションが始まります" + "　ここでマウスボタンや決定用のスイッチを押せば次に進むのを止められます";
+                    str = this.mNokoriJikan.ToString() + "秒でキャリブレーションが始まります" + "　ここでマウスボタンや決定用のスイッチを押せば次に進むのを止められます";
                 }
                 else
                 {
