@@ -805,13 +805,13 @@ namespace HeartyAiCalibration
             string str;
             // Below 0.3 the eye is near and at 0.7 or above it is far. Each result resets the
             // opposite counter, so only consecutive samples build up.
-            if (z < 0.3)
+            if (z < CalibrationNearLimit)
             {
                 str = "N";
                 NearCount++;
                 FarCount = 0;
             }
-            else if (z >= 0.7)
+            else if (z >= CalibrationFarLimit)
             {
                 str = "F";
                 NearCount = 0;
