@@ -37,7 +37,7 @@ namespace HeartyAiCalibration
         //呼び出しかたにより、キャリブレーションポイントはかわる
         public static void SetCalibrationPoint()
         {
-            int i,InnerPointsCount;
+            int InnerPointsCount;
             int EdgePointsCount = 0;
             //中点キャリブレーションポイント数を決める
             switch (CData.InnerPoint)
