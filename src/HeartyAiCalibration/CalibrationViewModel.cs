@@ -26,6 +26,15 @@ namespace HeartyAiCalibration
         //GetHbitmapで作ったGDIビットマップの解放
         [DllImport("gdi32.dll")]
         private static extern bool DeleteObject(IntPtr hObject);
+
+        //BitmapからBitmapSourceを作り、途中のGDIビットマップを解放する
+        private static BitmapSource ToBitmapSource(Bitmap bmp)
+        {
+            IntPtr hbmp = bmp.GetHbitmap();
+            BitmapSource bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hbmp);
+            return bms;
+        }
         /// <summary>
         /// Static and shared by every instance. SetCalibrationPoint has to have run before
         /// CalibrationDotPosition is read.
@@ -1006,9 +1015,7 @@ namespace HeartyAiCalibration
                         bmp = Properties.Resources.Calib25p;
                         break;
                 }
-                IntPtr hbmp = bmp.GetHbitmap();
-                ImageSource bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                DeleteObject(hbmp);
+                ImageSource bms = ToBitmapSource(bmp);
                 return bms;
             }
         }
@@ -1022,9 +1029,7 @@ namespace HeartyAiCalibration
                 if (File.Exists(fname) == true)
                 {
                     Bitmap bmp = new Bitmap(fname);
-                    IntPtr hbmp = bmp.GetHbitmap();
-                    bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                    DeleteObject(hbmp);
+                    bms = ToBitmapSource(bmp);
                     // The Bitmap is released once the BitmapSource has been made from it.
                     bmp.Dispose();
                     return bms;
@@ -1115,9 +1120,7 @@ namespace HeartyAiCalibration
                 {
                     return null;
                 }
-                IntPtr hbmp = bmp.GetHbitmap();
-                ImageSource bms = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                DeleteObject(hbmp);
+                ImageSource bms = ToBitmapSource(bmp);
 
                 return bms;
             }
