@@ -41,7 +41,8 @@ namespace HeartyAiCalibration
 
         /// <summary>
         /// With no usable image files configured, this falls back to DefaultCalibrationImage.png
-        /// next to the executable. Otherwise it picks an image by TickCount (sign bit cleared) modulo the list length.
+        /// next to the executable. Otherwise it picks an image by TickCount (sign bit cleared)
+        /// modulo the list length.
         /// </summary>
         public static string GetCalibrationImageFileName()
         {
